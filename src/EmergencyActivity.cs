@@ -1,0 +1,9 @@
+using Android.App;
+
+namespace FindMyPhone
+{
+    [Activity]
+    public class EmergencyActivity : Activity
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace FindMyPhone.Enums
+{
+    public enum EventType
+    {
+        Sms
+    }
+}
