@@ -39,7 +39,7 @@ namespace FindMyPhone
             }
 
             var pdus = JNIEnv.GetArray<Java.Lang.Object>(bundle.Get("pdus").Handle);
-            var msgs = new global::Android.Telephony.SmsMessage[pdus.Length];
+            var msgs = new SmsMessage[pdus.Length];
             var sb = new System.Text.StringBuilder();
             // A long SMS arrives as several PDUs. Their bodies are joined in order, so a key split
             // across parts still matches the full text.
@@ -51,12 +51,12 @@ namespace FindMyPhone
                 // "format" extra is passed.
                 if ((int)Android.OS.Build.VERSION.SdkInt < 23)
                 {
-                    msgs[i] = global::Android.Telephony.SmsMessage.CreateFromPdu(rawPdus);
+                    msgs[i] = SmsMessage.CreateFromPdu(rawPdus);
                 }
                 else
                 {
                     var format = bundle.GetString("format");
-                    msgs[i] = global::Android.Telephony.SmsMessage.CreateFromPdu(rawPdus, format);
+                    msgs[i] = SmsMessage.CreateFromPdu(rawPdus, format);
                 }
                 sb.Append(msgs[i].MessageBody);
             }
